@@ -5,7 +5,6 @@ namespace EvraRix
 	using System.IO;
 	using Talretec.Controls;
 	using Talretec.Controls.Widgets;
-	using Talretec.Controls.NodeDatas;
 	using Talretec.Controls.Views;
 	using EvraRix;
 	using EvraRix.Dlg;

@@ -19,7 +19,6 @@ namespace EvraRix
 
 	using Talretec.Controls.Widgets;
 	using Talretec.Controls.Views;
-	using Talretec.Controls.NodeDatas;
 	using EvraRix;
 	using System.Windows.Controls;
 

@@ -4,7 +4,6 @@ namespace EvraRix
 	using System.Windows;
 	using Talretec.Controls;
 	using Talretec.Controls.Widgets;
-	using Talretec.Controls.NodeDatas;
 	using Talretec.Controls.Views;
 	using EvraRix;
 	using EvraRix.AppModule;

@@ -1,5 +1,4 @@
 using System;
-using Talretec.Controls.Messaging;
 using Talretec.Controls.Views;
 using Talretec.Controls.Widgets;
 using EvraRix.AppModule;

@@ -1,10 +1,7 @@
 using System;
 using System.Text;
-using Custom;
-using Talretec.Controls.Messaging;
 using Talretec.Controls.Views;
 using Talretec.Controls.Widgets;
-using TalretecOffice;
 using EvraRix.AppModule;
 
 namespace EvraRix.Dlg
