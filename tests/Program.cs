@@ -113,6 +113,18 @@ namespace EvraRix.Tests
             return path;
         }
 
+        public static void AddFolder(Dialog dialog, string folder)
+        {
+            PickFolder(folder);
+            dialog.Find("IDC_Add", true).Click();
+        }
+
+        public static List<string> Folders(Dialog dialog)
+        {
+            List list = dialog.Get<List>("IDC_SelectPath");
+            return Enumerable.Range(0, list.ItemsCount).Select(i => list.GetItemAt(i).ToString()).ToList();
+        }
+
         public static void Executable(string path)
         {
             System.Diagnostics.Process.Start("chmod", "+x \"" + path + "\"").WaitForExit();
