@@ -133,6 +133,11 @@ namespace EvraRix.Tests
         public static ListView AllFiles => EvraRixApp.Instance.privacyView.listViewList[(int)EvraRixView.ViewType.AllFiles];
         public static ListView History => EvraRixApp.Instance.privacyView.listViewList[(int)EvraRixView.ViewType.History];
 
+        public static int IndexOf(string name)
+        {
+            return AllFiles.dataTable.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(row => row[0].ToString() == name);
+        }
+
         public static List<string> Names(this ListView list)
         {
             return list.dataTable.Rows.Cast<System.Data.DataRow>().Select(row => row[0].ToString()).OrderBy(name => name).ToList();

@@ -27,8 +27,7 @@ namespace EvraRix.Tests
 
         static int[] Counts(string name)
         {
-            var row = AllFiles.dataTable.Rows.Cast<System.Data.DataRow>().Single(r => r[0].ToString() == name);
-            return row.ItemArray.Skip(2).Cast<int>().ToArray();
+            return AllFiles.dataTable.Rows[IndexOf(name)].ItemArray.Skip(2).Cast<int>().ToArray();
         }
 
         [Fact]
@@ -44,7 +43,7 @@ namespace EvraRix.Tests
             Assert.Equal(new[] { "a.hwp", "b.docx", "e.show" }, AllFiles.Names());
             Assert.Equal(new[] { 0, 2, 1, 0, 0, 0, 0, 0 }, Counts("a.hwp"));
             Assert.Equal(new[] { 0, 0, 0, 1, 1, 0, 0, 0 }, Counts("b.docx"));
-            Assert.Equal(docs + "/sub", AllFiles.dataTable.Rows.Cast<System.Data.DataRow>().Single(r => r[0].ToString() == "e.show")[1]);
+            Assert.Equal(docs + "/sub", AllFiles.dataTable.Rows[IndexOf("e.show")][1]);
             Assert.Equal(2, Directory.GetFiles(PrivacyManagerProxy.ReportFolder).Length);
             Assert.Equal(2, History.dataTable.Rows.Count);
             Assert.Equal(3, History.dataTable.Rows[1][1]);
