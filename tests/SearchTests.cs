@@ -105,8 +105,8 @@ namespace EvraRix.Tests
         [InlineData(7, "licence 11-22-333333-44, passport M12345678", "M1234567 or 11-22-333333")]
         public void EachDataTypeIsFoundAndItsLookAlikesAreNot(int type, string found, string lookAlike)
         {
-            Assert.True(PrivacyManagerProxy.Patterns[type].IsMatch(found));
-            Assert.False(PrivacyManagerProxy.Patterns[type].IsMatch(lookAlike));
+            Assert.Matches(PrivacyManagerProxy.Patterns[type], found);
+            Assert.DoesNotMatch(PrivacyManagerProxy.Patterns[type], lookAlike);
             Assert.Equal(type == 7 ? 2 : 1, PrivacyManagerProxy.Patterns[type].Matches(found).Count);
         }
 
