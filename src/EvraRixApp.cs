@@ -3,7 +3,6 @@ namespace EvraRix
 	using System.Collections.Generic;
 	using Hnc.Frame;
 	using Talretec.Controls;
-	using Talretec.Controls.Widgets;
 	using EvraRix.AppModule;
 
 	/// <summary>

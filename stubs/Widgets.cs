@@ -63,7 +63,7 @@ namespace Talretec.Controls.Views
             return DialogResult;
         }
 
-        public void Close(bool? result)
+        private void Close(bool? result)
         {
             isOpen = false;
             DialogResult = result;

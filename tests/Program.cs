@@ -36,14 +36,12 @@ namespace EvraRix.Tests
                     Directory.Delete(PrivacyManagerProxy.ReportFolder, true);
             }
             EvraRixApp.Instance.FrameEngine.Init("hoffice", "100", "EvraRix", null, null,
-                FrameEngine.GetRealCultureName(null, FrameEngine.CreateThemeInfo("EvraRix", "100"), "EvraRix", "100", "", PathManagerExeDir + "optionInfo.xml"), null);
+                FrameEngine.GetRealCultureName(null, FrameEngine.CreateThemeInfo("EvraRix", "100"), "EvraRix", "100", "", Hnc.Controls.Manager.PathManager.ExeDir + "optionInfo.xml"), null);
             EvraRixApp.Instance.InitNativeInstance();
             EvraRixApp.Instance.CreateFrame();
             Play();
             return EvraRixApp.Instance.privacyView;
         }
-
-        static string PathManagerExeDir => Hnc.Controls.Manager.PathManager.ExeDir;
 
         /// <summary>Runs a command of the main window, as a click on it.</summary>
         public static void Command(string id)
