@@ -34,8 +34,10 @@ namespace EvraRix
 			int i = EvraRixApp.Instance.privacyView.mainTab.SelectedIndex;
 			ListView target = EvraRixApp.Instance.privacyView.listViewList[i] as ListView;
 
-			// Acts on the first checkable row only; column 0 holds the file name as Data and
+			// Acts on the first checked row only; column 0 holds the file name as Data and
 			// column 1 the folder path as a string.
+			if (target.CheckableIndexes.Count == 0)
+				return false;
 			DataRow dr = target.dataTable.Rows[target.CheckableIndexes[0]];
 			Data fileNameData = dr[0] as Data;
 			string folderStr = dr[1] as string;
@@ -61,6 +63,8 @@ namespace EvraRix
 		{
 			int i = EvraRixApp.Instance.privacyView.mainTab.SelectedIndex;
 			ListView target = EvraRixApp.Instance.privacyView.listViewList[i] as ListView;
+			if (target.CheckableIndexes.Count == 0)
+				return false;
 			DataRow dr = target.dataTable.Rows[target.CheckableIndexes[0]];
 			string folderStr = dr[1] as string;
 

@@ -1,7 +1,9 @@
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Talretec.Controls.Views;
 using Talretec.Controls.Widgets;
+using EvraRix.AppModule;
 using Xunit;
 using static EvraRix.Tests.Program;
 
@@ -31,6 +33,9 @@ namespace EvraRix.Tests
         public void OpenDocAndOpenFolderHandTheFirstCheckedRowToTheShell()
         {
             string docs = ProtectionTests.SearchAndCheck(), opened = docs + "/opened";
+            Command("IDC_OpenDoc");
+            Command("IDC_OpenFolder");
+            Assert.Empty(Seen);
             // Mono's shell runs an executable file itself: this document records how it was opened.
             string script = Doc(docs, "g.hwp", "#!/bin/sh\n# kim@example.com\necho \"$0\" > " + opened + "\n");
             Executable(script);
@@ -86,6 +91,23 @@ namespace EvraRix.Tests
             Assert.Equal(8, report.Length);
             Assert.Contains("files: 3  account: 0  e-mail: 2  phone: 1  resident: 1  card: 1  IP: 1", report[0]);
             Assert.Equal(2, report.Count(line => line.StartsWith("\t") && line.EndsWith("a.hwp\t0\t2\t1\t0\t0\t0\t0\t0")));
+        }
+
+        [Fact]
+        public void ReportDialogKeepsTheFiftyNewestRecords()
+        {
+            Start();
+            Directory.CreateDirectory(PrivacyManagerProxy.ReportFolder);
+            string[] names = Enumerable.Range(10, 60).Select(i => "200001010000" + i).ToArray();
+            foreach (string name in names)
+                File.WriteAllText(PrivacyManagerProxy.ReportFolder + name, "");
+            string selected = null;
+            Play(dialog => { List history = ((Dialog)dialog).Get<List>("IDC_ResultHistory"); selected = (string)history.GetItemAt(history.SelectedIndex).Tag; return 0; });
+
+            Command("IDC_ResultReport");
+
+            Assert.Equal(names.Skip(10), Directory.GetFiles(PrivacyManagerProxy.ReportFolder).Select(Path.GetFileName).OrderBy(name => name));
+            Assert.Equal(names.Last(), selected);
         }
 
         [Theory]

@@ -144,15 +144,26 @@ namespace EvraRix.Dlg
 			folderDlg.Description = EvraRixApp.StringManager.GetString("IDS_SelectFolderToIndex");
 
 			if (folderDlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+			{
+				folderDlg.Dispose();
 				return;
+			}
 
 			string str = folderDlg.SelectedPath;
+			folderDlg.Dispose();
 			//마지막에 \가 없을 경우에는 붙여준다.
 			if (str.LastIndexOf(Path.DirectorySeparatorChar) != (str.Length - 1))
 				str += Path.DirectorySeparatorChar;
 
 			if (this.pathList == null)
 				return;
+
+			// Library paths are refused with a warning before any listed folder is removed.
+			if (EvraRixApp.Instance.PrivacyManagerProxy.IsLibraryPath(str))
+			{
+				EvraRixApp.ControlEngine.Framework.WarningMessageUsingKey("IDS_Win7LibraryFolder");
+				return;
+			}
 
 			var indexList = new List<int>();
 			for (int i = 0; i < this.pathList.ItemsCount; i++)
@@ -171,11 +182,12 @@ namespace EvraRix.Dlg
 				else if (str.Contains(listItemStr))
 				{
 					// The new folder lies inside an existing one; on Yes the parent is removed.
-					// The loop index still advances after that removal, so the item that moves
-					// into this slot is skipped.
+					// The loop index steps back after that removal, so the item that moves into
+					// this slot is examined too.
 					if (EvraRixApp.ControlEngine.Framework.WarningMessageUsingKey("IDS_IncludedParentFolder", "IDS_AppName", TalretecConstant.MB_YESNO) == TalretecConstant.IDYES)
 					{
 						this.pathList.RemoveItemAt(i);
+						i--;
 						continue;
 					}
 					else
@@ -211,17 +223,9 @@ namespace EvraRix.Dlg
 
 			if (string.IsNullOrEmpty(str) == false)
 			{
-				// Library paths are refused with a warning instead of being added.
-				if (EvraRixApp.Instance.PrivacyManagerProxy.IsLibraryPath(str) == false)
-				{
-					this.pathList.AddItem(new Data(str, null, null));
-					// The new folder is selected, which also keeps delete enabled.
-					this.pathList.SelectedIndex = this.pathList.ItemsCount - 1;
-				}
-				else
-				{
-					EvraRixApp.ControlEngine.Framework.WarningMessageUsingKey("IDS_Win7LibraryFolder");
-				}
+				this.pathList.AddItem(new Data(str, null, null));
+				// The new folder is selected, which also keeps delete enabled.
+				this.pathList.SelectedIndex = this.pathList.ItemsCount - 1;
 			}
 
 			UpdateDelButton();

@@ -124,10 +124,12 @@ namespace EvraRix.Dlg
             folderBrowser.Description = EvraRixApp.StringManager.GetString("IDS_SelectFolderToIndex");
             if (folderBrowser.ShowDialog() != System.Windows.Forms.DialogResult.OK)
             {
+                folderBrowser.Dispose();
                 return;
             }
 
             string selectedPath = folderBrowser.SelectedPath;
+            folderBrowser.Dispose();
             // Paths are stored with a trailing separator. This keeps "C:\a\" from matching inside
             // "C:\ab\" in the Contains checks below; without the separator, "C:\a" is a substring
             // of "C:\ab".
@@ -138,6 +140,12 @@ namespace EvraRix.Dlg
 
             if (pathList == null)
             {
+                return;
+            }
+            // A library path is refused with a warning before any listed folder is removed.
+            if (EvraRixApp.Instance.PrivacyManagerProxy.IsLibraryPath(selectedPath))
+            {
+                EvraRixApp.ControlEngine.Framework.WarningMessageUsingKey("IDS_Win7LibraryFolder");
                 return;
             }
             List<int> isIncludeChildFolderIndex = new List<int>();
@@ -154,13 +162,14 @@ namespace EvraRix.Dlg
                     EvraRixApp.ControlEngine.Framework.InfoMessageUsingKey("IDS_ChooseOtherFolder");
                     return; // 다른 결과를 선택할 경우 중복된 폴더를 추가하지 않음
                 }
-                // The listed folder is an ancestor of the new one. After RemoveItemAt the loop
-                // still advances i, so the item that shifts into slot i is not examined.
+                // The listed folder is an ancestor of the new one. After RemoveItemAt, i steps back
+                // so that the item shifting into slot i is examined too.
                 if (selectedPath.Contains(tempList))
                 {
                     if (EvraRixApp.ControlEngine.Framework.WarningMessageUsingKey("IDS_IncludedParentFolder", "IDS_AppName", MessageBox.ButtonStyle.YESNO, default(IntPtr?), default(MessageBox.IconStyle), "") == (int)MessageBox.ReturnType.YES)
                     {
                         pathList.RemoveItemAt(i); // 하위 폴더 추가시 상위 폴더를 삭제
+                        --i;
                     }
                     else
                     {
@@ -194,16 +203,7 @@ namespace EvraRix.Dlg
             }
             if (string.IsNullOrEmpty(selectedPath) == false)
             {
-                // A library path is refused with a warning, but any ancestor or descendant folders
-                // already removed above stay removed.
-                if (EvraRixApp.Instance.PrivacyManagerProxy.IsLibraryPath(selectedPath))
-                {
-                    EvraRixApp.ControlEngine.Framework.WarningMessageUsingKey("IDS_Win7LibraryFolder");
-                }
-                else
-                {
-                    pathList.AddItem(new Data(selectedPath));
-                }
+                pathList.AddItem(new Data(selectedPath));
             }
             UpdateDelButton();
             UpdateSearchButton();

@@ -72,12 +72,12 @@ namespace EvraRix.Dlg
 			DirectoryInfo directoryInfo = new DirectoryInfo(path);
 			if (directoryInfo.Exists)
 			{
-				string[] files = Directory.GetFiles(path, pattern, SearchOption.TopDirectoryOnly);
+				string[] files = Directory.GetFiles(path, pattern, SearchOption.TopDirectoryOnly).OrderBy(file => file).ToArray();
 				int count = files.Length;
 				if (count > 0)
 				{
-					// Keeps at most 50 results. The first entries in the order GetFiles returns
-					// are deleted, and GetFiles does not guarantee any sort order.
+					// Keeps at most 50 results. The files are sorted by their date names, so the
+					// oldest are deleted.
 					if (count > 50)
 					{
                         for (int i = 0; i < count - 50; i++)
@@ -111,10 +111,12 @@ namespace EvraRix.Dlg
 			folderBrowser.Description = EvraRixApp.StringManager.GetString("IDS_SelectFolderMsg"); // FolderBrowserDialog의 Description 설정
 			if (folderBrowser.ShowDialog() != System.Windows.Forms.DialogResult.OK)
 			{
+				folderBrowser.Dispose();
 				return;
 			}
 			
 			string selectedPath = folderBrowser.SelectedPath;
+			folderBrowser.Dispose();
 			if (selectedPath.LastIndexOf(Path.DirectorySeparatorChar) != selectedPath.Length - 1)
 			{
 				selectedPath = selectedPath + Path.DirectorySeparatorChar;
