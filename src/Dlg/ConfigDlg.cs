@@ -24,7 +24,7 @@ namespace EvraRix.Dlg
 
         private Talretec.Controls.Widgets.Check accountCheck			= null;
         private Talretec.Controls.Widgets.Check emailCheck			= null;
-        private Talretec.Controls.Widgets.Check phoneNumCHeck		= null;
+        private Talretec.Controls.Widgets.Check phoneNumCheck		= null;
         private Talretec.Controls.Widgets.Check regNumCheck			= null;
         private Talretec.Controls.Widgets.Check creditCheck			= null;
         private Talretec.Controls.Widgets.Check ipAddressCheck		= null;
@@ -64,9 +64,9 @@ namespace EvraRix.Dlg
 			if (this.emailCheck != null)
 				this.emailCheck.Commanding += check_Commanding;
 
-			this.phoneNumCHeck = this.Find("IDC_PhoneNum", true) as Talretec.Controls.Widgets.Check;
-			if (this.phoneNumCHeck != null)
-				this.phoneNumCHeck.Commanding += check_Commanding;
+			this.phoneNumCheck = this.Find("IDC_PhoneNum", true) as Talretec.Controls.Widgets.Check;
+			if (this.phoneNumCheck != null)
+				this.phoneNumCheck.Commanding += check_Commanding;
 
 			this.regNumCheck = this.Find("IDC_RegidentRegNum", true) as Talretec.Controls.Widgets.Check;
 			if (this.regNumCheck != null)
@@ -256,10 +256,10 @@ namespace EvraRix.Dlg
         private bool IsOptionChecked()
         {
             // If any checkbox was not found, this returns false, which keeps OK disabled.
-            if (accountCheck == null || emailCheck == null || phoneNumCHeck == null || regNumCheck == null || creditCheck == null || ipAddressCheck == null || addressCheck == null || personalIDCheck == null || docHwpCheck == null || docCellCheck == null || docShowCheck == null || docMSCheck == null)
+            if (accountCheck == null || emailCheck == null || phoneNumCheck == null || regNumCheck == null || creditCheck == null || ipAddressCheck == null || addressCheck == null || personalIDCheck == null || docHwpCheck == null || docCellCheck == null || docShowCheck == null || docMSCheck == null)
                 return false;
 
-            bool isFirstTabChecked = (accountCheck.IsChecked == true || emailCheck.IsChecked == true || phoneNumCHeck.IsChecked == true || regNumCheck.IsChecked == true || creditCheck.IsChecked == true || ipAddressCheck.IsChecked == true || addressCheck.IsChecked == true || personalIDCheck.IsChecked == true);
+            bool isFirstTabChecked = (accountCheck.IsChecked == true || emailCheck.IsChecked == true || phoneNumCheck.IsChecked == true || regNumCheck.IsChecked == true || creditCheck.IsChecked == true || ipAddressCheck.IsChecked == true || addressCheck.IsChecked == true || personalIDCheck.IsChecked == true);
             bool isSecondTabChecked = (docHwpCheck.IsChecked == true || docCellCheck.IsChecked == true || docShowCheck.IsChecked == true || docMSCheck.IsChecked == true);
 
             // Both groups need a check: at least one data type and at least one document type.
@@ -286,7 +286,7 @@ namespace EvraRix.Dlg
 		{
 			// All controls must exist before loading; otherwise the dialog keeps its defaults and
 			// the list stays empty.
-			if (accountCheck == null || emailCheck == null || phoneNumCHeck == null || regNumCheck == null || creditCheck == null || ipAddressCheck == null || addressCheck == null || personalIDCheck == null || docHwpCheck == null || docCellCheck == null || docShowCheck == null || docMSCheck == null || pathList == null)
+			if (accountCheck == null || emailCheck == null || phoneNumCheck == null || regNumCheck == null || creditCheck == null || ipAddressCheck == null || addressCheck == null || personalIDCheck == null || docHwpCheck == null || docCellCheck == null || docShowCheck == null || docMSCheck == null || pathList == null)
 				return;
 
 			PIConfigData runConfig = new PIConfigData();
@@ -295,7 +295,7 @@ namespace EvraRix.Dlg
 
 			this.accountCheck.IsChecked = runConfig.m_Account;
 			this.emailCheck.IsChecked = runConfig.m_Email;
-			this.phoneNumCHeck.IsChecked = runConfig.m_Telephone;
+			this.phoneNumCheck.IsChecked = runConfig.m_Telephone;
 			this.regNumCheck.IsChecked = runConfig.m_Resident;
 			this.creditCheck.IsChecked = runConfig.m_Credit;
 			this.ipAddressCheck.IsChecked = runConfig.m_IPAddress;
@@ -321,13 +321,13 @@ namespace EvraRix.Dlg
 			if (data == null)
 				return;
 
-			if (accountCheck == null || emailCheck == null || phoneNumCHeck == null || regNumCheck == null || creditCheck == null || ipAddressCheck == null || addressCheck == null || personalIDCheck == null || docHwpCheck == null || docCellCheck == null || docShowCheck == null || docMSCheck == null || pathList == null)
+			if (accountCheck == null || emailCheck == null || phoneNumCheck == null || regNumCheck == null || creditCheck == null || ipAddressCheck == null || addressCheck == null || personalIDCheck == null || docHwpCheck == null || docCellCheck == null || docShowCheck == null || docMSCheck == null || pathList == null)
 				return;
 
 			// IsChecked is nullable, so comparing with true maps both null and false to false.
 			data.m_Account			= (accountCheck.IsChecked == true);
 			data.m_Email			= (emailCheck.IsChecked == true);
-			data.m_Telephone		= (phoneNumCHeck.IsChecked == true);
+			data.m_Telephone		= (phoneNumCheck.IsChecked == true);
 			data.m_Resident			= (regNumCheck.IsChecked == true);
 			data.m_Credit			= (creditCheck.IsChecked == true);
 			data.m_IPAddress		= (ipAddressCheck.IsChecked == true);

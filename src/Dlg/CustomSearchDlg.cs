@@ -21,7 +21,7 @@ namespace EvraRix.Dlg
         List pathList = null;
         Check accountCheck = null;
         Check emailCheck = null;
-        Check phoneNumCHeck = null;
+        Check phoneNumCheck = null;
         Check regNumCheck = null;
         Check creditCheck = null;
         Check ipAddressCheck = null;
@@ -66,7 +66,7 @@ namespace EvraRix.Dlg
             }
             this.accountCheck = (this.Find("IDC_AccountNum", true) as Check);
             this.emailCheck = (this.Find("IDC_EMail", true) as Check);
-            this.phoneNumCHeck = (this.Find("IDC_PhoneNum", true) as Check);
+            this.phoneNumCheck = (this.Find("IDC_PhoneNum", true) as Check);
             this.regNumCheck = (this.Find("IDC_RegidentRegNum", true) as Check);
             this.creditCheck = (this.Find("IDC_CreaditCardNum", true) as Check);
             this.ipAddressCheck = (this.Find("IDC_IPAddress", true) as Check);
@@ -254,7 +254,7 @@ namespace EvraRix.Dlg
         /// </summary>
         private void InitWithConfigData()
         {
-            if (accountCheck == null || emailCheck == null || phoneNumCHeck == null || regNumCheck == null || creditCheck == null
+            if (accountCheck == null || emailCheck == null || phoneNumCheck == null || regNumCheck == null || creditCheck == null
 			|| ipAddressCheck == null ||  addressCheck == null ||  personalIDCheck == null ||  docHwpCheck == null || docCellCheck == null ||  docShowCheck == null
 			|| docMSCheck == null || pathList== null)
             {
@@ -265,7 +265,7 @@ namespace EvraRix.Dlg
 
 			accountCheck.IsChecked = originData.m_Account;
 			emailCheck.IsChecked = originData.m_Email;
-			phoneNumCHeck.IsChecked = originData.m_Telephone;
+			phoneNumCheck.IsChecked = originData.m_Telephone;
 			regNumCheck.IsChecked = originData.m_Resident;
 			creditCheck.IsChecked = originData.m_Credit;
 			ipAddressCheck.IsChecked = originData.m_IPAddress;
@@ -292,7 +292,7 @@ namespace EvraRix.Dlg
                 return;
             }
 			
-			if (accountCheck == null || emailCheck == null || phoneNumCHeck == null || regNumCheck == null || creditCheck == null
+			if (accountCheck == null || emailCheck == null || phoneNumCheck == null || regNumCheck == null || creditCheck == null
 			|| ipAddressCheck == null ||  addressCheck == null ||  personalIDCheck == null ||  docHwpCheck == null || docCellCheck == null ||  docShowCheck == null
 			|| docMSCheck == null || pathList== null)
             {
@@ -302,7 +302,7 @@ namespace EvraRix.Dlg
 			// IsChecked is nullable, so an indeterminate (null) state is saved as false.
 			data.m_Account = (accountCheck.IsChecked == true) ? true : false;
 			data.m_Email = (emailCheck.IsChecked == true) ? true : false;
-			data.m_Telephone = (phoneNumCHeck.IsChecked == true) ? true : false;
+			data.m_Telephone = (phoneNumCheck.IsChecked == true) ? true : false;
 			data.m_Resident = (regNumCheck.IsChecked == true) ? true : false;
 			data.m_Credit = (creditCheck.IsChecked == true) ? true : false;
 			data.m_IPAddress = (ipAddressCheck.IsChecked == true) ? true : false;

@@ -22,7 +22,7 @@ namespace EvraRix.Dlg
 
             this.accountCheck = this.Find("IDC_AccountNum", true) as Check;
             this.emailCheck = this.Find("IDC_EMail", true) as Check;
-            this.phoneNumCHeck = this.Find("IDC_PhoneNum", true) as Check;
+            this.phoneNumCheck = this.Find("IDC_PhoneNum", true) as Check;
             this.regNumCheck = this.Find("IDC_RegidentRegNum", true) as Check;
             this.creditCheck = this.Find("IDC_CreaditCardNum", true) as Check;
             this.ipAddressCheck = this.Find("IDC_IPAddress", true) as Check;
@@ -99,7 +99,7 @@ namespace EvraRix.Dlg
             // their layout defaults.
             if (null == this.accountCheck ||
                 null == this.emailCheck ||
-                null == this.phoneNumCHeck ||
+                null == this.phoneNumCheck ||
                 null == this.regNumCheck ||
                 null == this.creditCheck ||
                 null == this.ipAddressCheck ||
@@ -116,7 +116,7 @@ namespace EvraRix.Dlg
             EvraRixApp.Instance.PrivacyManagerProxy.GetNativePIData(data);
             this.accountCheck.IsChecked = data.m_Account;
             this.emailCheck.IsChecked = data.m_Email;
-            this.phoneNumCHeck.IsChecked = data.m_Telephone;
+            this.phoneNumCheck.IsChecked = data.m_Telephone;
             this.regNumCheck.IsChecked = data.m_Resident;
             this.creditCheck.IsChecked = data.m_Credit;
             this.ipAddressCheck.IsChecked = data.m_IPAddress;
@@ -149,7 +149,7 @@ namespace EvraRix.Dlg
 
             if (null == this.accountCheck ||
                 null == this.emailCheck ||
-                null == this.phoneNumCHeck ||
+                null == this.phoneNumCheck ||
                 null == this.regNumCheck ||
                 null == this.creditCheck ||
                 null == this.ipAddressCheck ||
@@ -163,7 +163,7 @@ namespace EvraRix.Dlg
             // Comparing with true turns an unset (null) check state into false.
             data.m_Account = true == this.accountCheck.IsChecked;
             data.m_Email = true == this.emailCheck.IsChecked;
-            data.m_Telephone = true == this.phoneNumCHeck.IsChecked;
+            data.m_Telephone = true == this.phoneNumCheck.IsChecked;
             data.m_Resident = true == this.regNumCheck.IsChecked;
             data.m_Credit = true == this.creditCheck.IsChecked;
             data.m_IPAddress = true == this.ipAddressCheck.IsChecked;
@@ -189,7 +189,7 @@ namespace EvraRix.Dlg
 
         private Check accountCheck = null;
         private Check emailCheck = null;
-        private Check phoneNumCHeck = null;
+        private Check phoneNumCheck = null;
         private Check regNumCheck = null;
         private Check creditCheck = null;
         private Check ipAddressCheck = null;
