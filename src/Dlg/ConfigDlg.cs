@@ -149,23 +149,23 @@ namespace EvraRix.Dlg
 				return;
 			}
 
-			string str = folderDlg.SelectedPath;
+			string selectedPath = folderDlg.SelectedPath;
 			folderDlg.Dispose();
 			//마지막에 \가 없을 경우에는 붙여준다.
-			if (str.LastIndexOf(Path.DirectorySeparatorChar) != (str.Length - 1))
-				str += Path.DirectorySeparatorChar;
+			if (selectedPath.LastIndexOf(Path.DirectorySeparatorChar) != (selectedPath.Length - 1))
+				selectedPath += Path.DirectorySeparatorChar;
 
 			if (this.pathList == null)
 				return;
 
 			// Library paths are refused with a warning before any listed folder is removed.
-			if (EvraRixApp.Instance.PrivacyManagerProxy.IsLibraryPath(str))
+			if (EvraRixApp.Instance.PrivacyManagerProxy.IsLibraryPath(selectedPath))
 			{
 				EvraRixApp.ControlEngine.Framework.WarningMessageUsingKey("IDS_Win7LibraryFolder");
 				return;
 			}
 
-			var indexList = new List<int>();
+			var childFolderIndexes = new List<int>();
 			for (int i = 0; i < this.pathList.ItemsCount; i++)
 			{
 				Data itemData = pathList.GetItemAt(i) as Data;
@@ -174,12 +174,12 @@ namespace EvraRix.Dlg
 
 				string listItemStr = itemData.ToString();
 				// An exact duplicate is rejected with a message and nothing is added.
-				if (listItemStr.Equals(str))
+				if (listItemStr.Equals(selectedPath))
 				{
 					EvraRixApp.ControlEngine.Framework.InfoMessageUsingKey("IDS_ChooseOtherFolder");	//같은 폴더라서 추가할 수 없습니다.
 					return;
 				}
-				else if (str.Contains(listItemStr))
+				else if (selectedPath.Contains(listItemStr))
 				{
 					// The new folder lies inside an existing one; on Yes the parent is removed.
 					// The loop index steps back after that removal, so the item that moves into
@@ -198,22 +198,22 @@ namespace EvraRix.Dlg
 
 				// Existing entries that lie under the new folder are collected and removed
 				// together after a single confirmation.
-				if (listItemStr.Contains(str))
+				if (listItemStr.Contains(selectedPath))
 				{
-					indexList.Add(i);
+					childFolderIndexes.Add(i);
 				}
 			}
 
-			if (indexList.Count != 0)
+			if (childFolderIndexes.Count != 0)
 			{
 				if (EvraRixApp.ControlEngine.Framework.WarningMessageUsingKey("IDS_IncludedChildFolder", "IDS_AppName", TalretecConstant.MB_YESNO) != TalretecConstant.IDYES)
 					return;
-				for (int i = 0; i < indexList.Count; i++)
+				for (int i = 0; i < childFolderIndexes.Count; i++)
 				{
 					// Indexes were recorded before any removal and rise in order, so each earlier
 					// removal moves later items down by one; e.g. stored 2 and 5 become 2 and then
 					// 4.
-					int index = indexList[i] - i;
+					int index = childFolderIndexes[i] - i;
 					Data itemData = pathList.GetItemAt(index) as Data;
 					if (itemData == null)
 						continue;
@@ -221,9 +221,9 @@ namespace EvraRix.Dlg
 				}
 			}
 
-			if (string.IsNullOrEmpty(str) == false)
+			if (string.IsNullOrEmpty(selectedPath) == false)
 			{
-				this.pathList.AddItem(new Data(str, null, null));
+				this.pathList.AddItem(new Data(selectedPath, null, null));
 				// The new folder is selected, which also keeps delete enabled.
 				this.pathList.SelectedIndex = this.pathList.ItemsCount - 1;
 			}

@@ -148,7 +148,7 @@ namespace EvraRix.Dlg
                 EvraRixApp.ControlEngine.Framework.WarningMessageUsingKey("IDS_Win7LibraryFolder");
                 return;
             }
-            List<int> isIncludeChildFolderIndex = new List<int>();
+            List<int> childFolderIndexes = new List<int>();
             for (int i = 0; i < pathList.ItemsCount; ++i)
             {
                 Data pathListData = pathList.GetItemAt(i);
@@ -156,15 +156,15 @@ namespace EvraRix.Dlg
                 {
                     continue;
                 }
-                string tempList = pathListData.ToString();
-                if (tempList.Equals(selectedPath))
+                string listItemStr = pathListData.ToString();
+                if (listItemStr.Equals(selectedPath))
                 {
                     EvraRixApp.ControlEngine.Framework.InfoMessageUsingKey("IDS_ChooseOtherFolder");
                     return; // 다른 결과를 선택할 경우 중복된 폴더를 추가하지 않음
                 }
                 // The listed folder is an ancestor of the new one. After RemoveItemAt, i steps back
                 // so that the item shifting into slot i is examined too.
-                if (selectedPath.Contains(tempList))
+                if (selectedPath.Contains(listItemStr))
                 {
                     if (EvraRixApp.ControlEngine.Framework.WarningMessageUsingKey("IDS_IncludedParentFolder", "IDS_AppName", MessageBox.ButtonStyle.YESNO, default(IntPtr?), default(MessageBox.IconStyle), "") == (int)MessageBox.ReturnType.YES)
                     {
@@ -176,23 +176,23 @@ namespace EvraRix.Dlg
                         return;
                     }
                 }
-                if (tempList.Contains(selectedPath))
+                if (listItemStr.Contains(selectedPath))
                 {
-                    isIncludeChildFolderIndex.Add(i);
+                    childFolderIndexes.Add(i);
                 }
             }
-            if (isIncludeChildFolderIndex.Count != 0)
+            if (childFolderIndexes.Count != 0)
             {
                 if (EvraRixApp.ControlEngine.Framework.WarningMessageUsingKey("IDS_IncludedChildFolder", "IDS_AppName", MessageBox.ButtonStyle.YESNO, default(IntPtr?), default(MessageBox.IconStyle), "") != (int)MessageBox.ReturnType.YES)
                 {
                     return;
                 }
-                for (int i = 0; i < isIncludeChildFolderIndex.Count; ++i)
+                for (int i = 0; i < childFolderIndexes.Count; ++i)
                 {//pathlist가 실시간으로 줄어들기 때문에, 리스트에 저장된 Count를 이용해 인덱스 오프셋을 1씩 증가 시켜줌
                     // Indexes were gathered in ascending order, and each removal shifts the later
                     // items down by one. For example, stored indexes 1 and 3 become removals at 1
                     // and then 2.
-                    int index = isIncludeChildFolderIndex[i] - i;
+                    int index = childFolderIndexes[i] - i;
                     Data pathListData = pathList.GetItemAt(index);
                     if (pathListData == null)
                     {
