@@ -32,7 +32,7 @@ namespace EvraRix
 			// The selected tab index is also the index into listViewList, so tabs and lists must
 			// stay in the same order.
 			int i = EvraRixApp.Instance.privacyView.mainTab.SelectedIndex;
-			ListView target = EvraRixApp.Instance.privacyView.listViewList[i] as ListView;
+			ListView target = EvraRixApp.Instance.privacyView.listViewList[i];
 
 			// Acts on the first checked row only; column 0 holds the file name as Data and
 			// column 1 the folder path as a string.
@@ -62,7 +62,7 @@ namespace EvraRix
 		protected override bool OnRun(RunEventArgs args)
 		{
 			int i = EvraRixApp.Instance.privacyView.mainTab.SelectedIndex;
-			ListView target = EvraRixApp.Instance.privacyView.listViewList[i] as ListView;
+			ListView target = EvraRixApp.Instance.privacyView.listViewList[i];
 			if (target.CheckableIndexes.Count == 0)
 				return false;
 			DataRow dr = target.dataTable.Rows[target.CheckableIndexes[0]];

@@ -168,7 +168,7 @@ namespace EvraRix.Dlg
 			var childFolderIndexes = new List<int>();
 			for (int i = 0; i < this.pathList.ItemsCount; i++)
 			{
-				Data itemData = pathList.GetItemAt(i) as Data;
+				Data itemData = pathList.GetItemAt(i);
 				if (itemData == null)
 					continue;
 
@@ -214,7 +214,7 @@ namespace EvraRix.Dlg
 					// removal moves later items down by one; e.g. stored 2 and 5 become 2 and then
 					// 4.
 					int index = childFolderIndexes[i] - i;
-					Data itemData = pathList.GetItemAt(index) as Data;
+					Data itemData = pathList.GetItemAt(index);
 					if (itemData == null)
 						continue;
 					this.pathList.RemoveItemAt(index);
@@ -341,7 +341,7 @@ namespace EvraRix.Dlg
 			List<string> folderList = new List<string>();
 			for (int i = 0; i < pathList.ItemsCount; i++)
 			{
-				Data itemData = pathList.GetItemAt(i) as Data;
+				Data itemData = pathList.GetItemAt(i);
 				if (itemData == null)
 					continue;
 

@@ -171,11 +171,11 @@ namespace EvraRix.Dlg
             data.m_IndentityNum = true == this.personalIDCheck.IsChecked;
 
             //Settng protect character.
-            if (0 == this.protectCharRadio.SelectedIndex)
+            if ((int)protectCharType.Asterisk == this.protectCharRadio.SelectedIndex)
             {
                 data.m_ProtectChar = "*";
             }
-            else if (1 == this.protectCharRadio.SelectedIndex)
+            else if ((int)protectCharType.Tilde == this.protectCharRadio.SelectedIndex)
             {
                 data.m_ProtectChar = "~";
             }
