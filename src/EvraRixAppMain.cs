@@ -73,13 +73,11 @@ namespace EvraRix
 		}
 		private void application_Startup(System.Object sender, System.Windows.StartupEventArgs e)
 		{
-			string strMachinePath = string.Empty;
-			string strUserPath = string.Empty;
-			strMachinePath = string.Format("{0}\\Hnc\\User\\Common\\{1}\\optionInfo.xml",
+			string strMachinePath = string.Format("{0}\\Hnc\\User\\Common\\{1}\\optionInfo.xml",
 											Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify),
 											"100");
 			// optionInfo.xml is appended to ExeDir with no separator in between.
-			strUserPath = string.Format("{0}optionInfo.xml", PathManager.ExeDir);
+			string strUserPath = string.Format("{0}optionInfo.xml", PathManager.ExeDir);
 
 			EvraRixApp.Instance.FrameEngine.Init("hoffice",
 				"100",

@@ -59,8 +59,7 @@ namespace EvraRix.Dlg
 			// The defaults are the user's Documents folder and a timestamped name, for example
 			// EvraRix_20240102030405.hwp.
 			this.filePath.Text = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-			DateTime now = DateTime.Now;
-			this.fileName.Text = "EvraRix_" + now.ToString("yyyyMMddHHmmss") + ".hwp";
+			this.fileName.Text = "EvraRix_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".hwp";
 		}
 		
 		private void InitSearchHistoryList()
@@ -131,8 +130,8 @@ namespace EvraRix.Dlg
 			// base.OnClosed.
 			if (this.DialogResult == true)
 			{
-				IList<int> selectedIndex = this.historyList.SelectedIndexes;// 스킨 리스트에 존재하는 개체를 이용하여, 2중루프를 피하고, 선택된 이름을 알아옴
-				if (selectedIndex == null || selectedIndex.Count < 1)
+				IList<int> selectedIndexes = this.historyList.SelectedIndexes;// 스킨 리스트에 존재하는 개체를 이용하여, 2중루프를 피하고, 선택된 이름을 알아옴
+				if (selectedIndexes == null || selectedIndexes.Count < 1)
 				{
 					string errorString = EvraRixApp.StringManager.GetString("IDS_ErrorNoSelectHistory");
 					MessageBox.Show(EvraRixApp.ControlEngine, errorString, "", MessageBox.ButtonStyle.OK, MessageBox.IconStyle.WARNING);
@@ -161,15 +160,15 @@ namespace EvraRix.Dlg
 				data.fileName = fileName.Text;
 				data.filePath = filePath.Text;
 				
-				List<string> historyList = new List<string>();
+				List<string> historyNames = new List<string>();
 				
-				foreach(var item in selectedIndex)
+				foreach(var item in selectedIndexes)
 				{
 				    string historyName = this.historyList.GetItemAt(item).Tag as string;
-					historyList.Add(historyName);
+					historyNames.Add(historyName);
 				}
 				
-				data.historyList = historyList;
+				data.historyList = historyNames;
 				data.detailCheck = detailCheck.IsChecked == true ? true : false;
 				
 				EvraRixApp.Instance.PrivacyManagerProxy.SetReportData(data);

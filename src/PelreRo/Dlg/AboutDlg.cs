@@ -40,20 +40,20 @@ namespace PelreRo.Dlg
 				return;
 
 			// 폴더정보 스트링 설정.
-			System.Text.StringBuilder folderInfoInfoStr = new System.Text.StringBuilder();
+			System.Text.StringBuilder folderInfoStr = new System.Text.StringBuilder();
 
 			// Each format string carries one placeholder filled with a folder path, and the lines
 			// are appended in this fixed order.
-			folderInfoInfoStr.Append(string.Format(Engine.StringManager.GetFormatString("IDS_EvraRixCommonFolder"), EvraRixApp.Instance.PrivacyManagerProxy.GetCommonFolder()));
-			folderInfoInfoStr.Append(string.Format(Engine.StringManager.GetFormatString("IDS_EvraRixCommonDataFolder"), EvraRixApp.Instance.PrivacyManagerProxy.GetCommonDataFolder()));
-			folderInfoInfoStr.Append(string.Format(Engine.StringManager.GetFormatString("IDS_EvraRixTempFolder"), EvraRixApp.Instance.PrivacyManagerProxy.GetTempFolder()));
-			folderInfoInfoStr.Append(string.Format(Engine.StringManager.GetFormatString("IDS_EvraRixUserDataFolder"), EvraRixApp.Instance.PrivacyManagerProxy.GetUserDataFolder()));
-			folderInfoInfoStr.Append(string.Format(Engine.StringManager.GetFormatString("IDS_EvraRixSharedDataFolder"), EvraRixApp.Instance.PrivacyManagerProxy.GetSharedDataFolder()));
-			folderInfoInfoStr.Append(string.Format(Engine.StringManager.GetFormatString("IDS_EvraRixWordFolder"), EvraRixApp.Instance.PrivacyManagerProxy.GetWorkFolder()));
+			folderInfoStr.Append(string.Format(Engine.StringManager.GetFormatString("IDS_EvraRixCommonFolder"), EvraRixApp.Instance.PrivacyManagerProxy.GetCommonFolder()));
+			folderInfoStr.Append(string.Format(Engine.StringManager.GetFormatString("IDS_EvraRixCommonDataFolder"), EvraRixApp.Instance.PrivacyManagerProxy.GetCommonDataFolder()));
+			folderInfoStr.Append(string.Format(Engine.StringManager.GetFormatString("IDS_EvraRixTempFolder"), EvraRixApp.Instance.PrivacyManagerProxy.GetTempFolder()));
+			folderInfoStr.Append(string.Format(Engine.StringManager.GetFormatString("IDS_EvraRixUserDataFolder"), EvraRixApp.Instance.PrivacyManagerProxy.GetUserDataFolder()));
+			folderInfoStr.Append(string.Format(Engine.StringManager.GetFormatString("IDS_EvraRixSharedDataFolder"), EvraRixApp.Instance.PrivacyManagerProxy.GetSharedDataFolder()));
+			folderInfoStr.Append(string.Format(Engine.StringManager.GetFormatString("IDS_EvraRixWordFolder"), EvraRixApp.Instance.PrivacyManagerProxy.GetWorkFolder()));
 
 			// Read-only because the text only reports folders and is never read back.
 			folderInfoEdit.IsEditable = false;
-			folderInfoEdit.Text = folderInfoInfoStr.ToString();
+			folderInfoEdit.Text = folderInfoStr.ToString();
 
 			//Copyright
 
