@@ -20,7 +20,6 @@ namespace EvraRix
 	using Talretec.Controls.Widgets;
 	using Talretec.Controls.Views;
 	using EvraRix;
-	using System.Windows.Controls;
 
 
 	/// <summary>
